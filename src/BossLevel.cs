@@ -108,6 +108,7 @@ public class BossLevel : LevelScript
         {
             boss.GetComponent<SpriteRenderer>().color = new Color(0f, 1f, 0f, 1f);
             AudioHandler.Instance.MusicVolume = 0;
+            AudioHandler.Instance.UpdateMusicVolume();
             m_isEnding = true;
             endingPump.enabled = false;
             player.DeactivatePlayerInput();

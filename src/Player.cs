@@ -700,9 +700,7 @@ public class Player : Character
 				deathImage.color = new Color (1, 1, 1, 0.5f);
 				if (texts != null && texts.Length == 2) {
 					texts [0].color = new Color (texts [0].color.r, texts [0].color.g, texts [0].color.b, 0.5f);
-					// The second text takes its colour from the first, so both end up the same
-					// colour.
-					texts [1].color = new Color (texts [0].color.r, texts [0].color.g, texts [0].color.b, 0.5f);
+					texts [1].color = new Color (texts [1].color.r, texts [1].color.g, texts [1].color.b, 0.5f);
 				}
 			}		
 		} else if ((transform.localPosition.x >= -498
@@ -712,7 +710,7 @@ public class Player : Character
 			deathImage.color = new Color (1, 1, 1, 1);
 			if (texts != null && texts.Length == 2) {
 				texts [0].color = new Color (texts [0].color.r, texts [0].color.g, texts [0].color.b, 1f);
-				texts [1].color = new Color (texts [0].color.r, texts [0].color.g, texts [0].color.b, 1f);
+				texts [1].color = new Color (texts [1].color.r, texts [1].color.g, texts [1].color.b, 1f);
 			}
 		}
 	}
