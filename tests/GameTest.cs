@@ -33,11 +33,12 @@ public abstract class GameTest
         return player;
     }
 
-    /// <summary>Holds a button for a number of frames, then lets it go.</summary>
+    /// <summary>Holds a button for a number of frames, then lets it go for a frame.</summary>
     protected static void Press(string button, int frames = 1)
     {
         Host.Hold(button);
         Frames(frames);
         Host.Release(button);
+        Frames(1);
     }
 }
