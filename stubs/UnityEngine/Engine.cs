@@ -38,7 +38,7 @@ namespace UnityEngine
         internal static HashSet<KeyCode> s_keys = new HashSet<KeyCode>();
         private static HashSet<string> s_down = new HashSet<string>();
         private static HashSet<string> s_heldLastFrame = new HashSet<string>();
-        private static int s_resetFrame = -1;
+        internal static int s_resetFrame = -1;
 
         internal static void NextFrame()
         {

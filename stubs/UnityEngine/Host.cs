@@ -89,6 +89,7 @@ namespace UnityEngine
             s_fixedTime = 0f;
             Input.s_held.Clear();
             Input.s_keys.Clear();
+            Input.s_resetFrame = -1;
             Input.NextFrame();
             JoystickNames = new string[0];
             HasQuit = false;
