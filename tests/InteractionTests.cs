@@ -169,4 +169,144 @@ public class InteractionTests : GameTest
         Assert.True(!Shown(level.hintSign1) && !Interactable(level.hintSign1));
         Assert.True(Shown(level.skeletonMan1) && Interactable(level.skeletonMan1));
     }
+
+    [Fact]
+    public void LevelDucksKillUntilThePumpStopsThemAndADeathBringsThemBack()
+    {
+        LevelDuck level = null;
+        DuckBlock duck = null;
+        Player player = LoadLevel("Duck", p =>
+        {
+            duck = Trigger<DuckBlock>("Duck", 150f);
+            level = new GameObject("Level", typeof(LevelDuck)).GetComponent<LevelDuck>();
+            level.player = p;
+            level.skeletonMan1 = Scenes.Interactable<SkeletonMan>("SkeletonMan", 300f, null);
+            level.pump1 = Scenes.Interactable<Pump>("Pump", -100f, null);
+            level.pump1.ActiveOnStart = true;
+        });
+        Frames(60);
+        WalkTo(player, 140f);
+        int deaths = GameStats.Instance.GetDeaths()[0];
+        Assert.True(deaths > 0);
+        WalkTo(player, -80f);
+        Press("Interact");
+        Frames(5);
+        Assert.True(!level.pump1.IsActive && !Interactable(duck) && !Shown(level.skeletonMan1));
+        WalkTo(player, 200f);
+        Assert.Equal(deaths, GameStats.Instance.GetDeaths()[0]);
+        Press("Reset");
+        Assert.True(level.pump1.IsActive && Interactable(duck) && duck.GetComponent<Animator>().GetBool("Activated"));
+        Assert.True(Shown(level.skeletonMan1));
+    }
+
+    [Fact]
+    public void Level731HandsShockUntilThePumpKillsThemThenTheExitShows()
+    {
+        Level731 level = null;
+        Player player = LoadLevel("731", p =>
+        {
+            level = new GameObject("Level", typeof(Level731)).GetComponent<Level731>();
+            level.player = p;
+            level.deadHandsBlock = Trigger<DeadHandsBlock>("DeadHands", 150f);
+            level.deadHandsBlock.killOnPumpActivation = true;
+            level.pump1 = Scenes.Interactable<Pump>("Pump", -100f, null);
+            level.pump1.ActiveOnStart = true;
+            level.exitBlock = Scenes.Block("Exit", 900f, 0f, 10f, 10f).AddComponent<ExitBlock>();
+            level.skeletonMan1 = Scenes.Interactable<SkeletonMan>("SkeletonMan1", 300f, null);
+            level.skeletonMan2 = Scenes.Interactable<SkeletonMan>("SkeletonMan2", 400f, null);
+            level.hintSign1 = Scenes.Interactable<HintSign>("Sign", 500f, null);
+            level.gravityReversal1 = Trigger<GravityReversal>("GravityReversal", -400f);
+            level.gravityReversal1.gameObject.AddComponent<SpriteRenderer>();
+        });
+        Frames(60);
+        Assert.True(!level.exitBlock.gameObject.activeSelf && Shown(level.skeletonMan1) && !Shown(level.hintSign1));
+        WalkTo(player, 150f);
+        Assert.True(player.GetComponent<Animator>().GetFloat("Shocked") > 0f);
+        Assert.Equal(0.5f, player.GetComponent<AudioSource>().volume);
+
+        WalkTo(player, -80f);
+        Press("Interact");
+        Frames(30);
+        Assert.True(level.deadHandsBlock.IsDead && level.exitBlock.gameObject.activeSelf);
+        Assert.Equal("Good job.", Dialogue);
+        Assert.True(Shown(level.hintSign1) && !Shown(level.skeletonMan1));
+
+        player.transform.position = level.gravityReversal1.transform.position;
+        Frames(5);
+        Assert.True(Shown(level.skeletonMan2));
+        Press("Jump");
+        Frames(10);
+        Press("Reset");
+        Assert.False(level.exitBlock.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void BossLevelEndsWithTheClosingWordsAndTheExplosion()
+    {
+        BossLevel boss = null;
+        Player player = LoadLevel("Boss", p =>
+        {
+            boss = new GameObject("Level", typeof(BossLevel)).GetComponent<BossLevel>();
+            boss.player = p;
+            boss.mainCamera = GameObject.Find("Main Camera").GetComponent<MainCamera>();
+            boss.endingPump = Scenes.Interactable<Pump>("Pump", 30f, null);
+            boss.credits = Scenes.Block("Credits", 900f, 0f, 10f, 10f).AddComponent<ExitBlock>();
+            boss.credits.gameObject.AddComponent<SpriteRenderer>();
+            boss.boss = Scenes.Interactable<SkeletonMan>("Boss", 900f, null);
+            boss.explosion = new GameObject("Explosion", typeof(SpriteRenderer)).GetComponent<SpriteRenderer>();
+            boss.explosion.color = new Color(1f, 1f, 1f, 0f);
+            boss.explosionCircle = new GameObject("Circle");
+        });
+        Assert.Equal("Life is running away from you.", Dialogue);
+        Frames(60);
+        for (int page = 0; page < 2; page++)
+        {
+            Press("Jump");
+            Frames(10);
+        }
+        Press("Interact");
+        Assert.Equal(new Color(0f, 1f, 0f, 1f), boss.boss.GetComponent<SpriteRenderer>().color);
+        Assert.Equal(0f, AudioHandler.Instance.GetComponent<AudioSource>().volume);
+        Press("Left", 20);
+        Assert.Equal(0f, player.transform.position.x, 1);
+        Frames(50);
+        Assert.Equal(". . .", Dialogue);
+        for (int page = 0; page < 2; page++)
+        {
+            Press("Jump");
+            Frames(10);
+        }
+        Frames(300);
+        Assert.Equal(1f, boss.explosion.color.a, 1);
+        Assert.True(boss.explosionCircle.transform.localScale.x > 2000f);
+        Assert.True(player.GetComponent<Animator>().GetBool("Unconcious"));
+        Assert.True(GameObject.Find("Boss Effect").GetComponent<ParticleSystem>().particleCount > 100);
+        Frames(300);
+        Assert.Equal(player.transform.position, boss.credits.transform.position);
+    }
+
+    [Fact]
+    public void PowerupsComeBackInTimeOrOnAResetAndGreenCreamKillsDeadHands()
+    {
+        ExtraJump drink = null;
+        DeadHandsBlock hands = null;
+        Player player = LoadLevel("Level", p =>
+        {
+            drink = Trigger<ExtraJump>("Alcohol", 100f);
+            hands = Trigger<DeadHandsBlock>("DeadHands", -300f);
+            Scenes.Block("GreenCream", -300f, -188f, 10f, 10f).GetComponent<BoxCollider2D>().isTrigger = true;
+        });
+        Frames(60);
+        Assert.True(hands.IsDead);
+        WalkTo(player, 100f);
+        Assert.True(drink.GetComponent<Animator>().GetBool("Activated") && !Interactable(drink));
+        WalkTo(player, 300f);
+        Frames(150);
+        Assert.True(!drink.GetComponent<Animator>().GetBool("Activated") && Interactable(drink));
+        WalkTo(player, 100f);
+        Object.Destroy(GameObject.Find("GreenCream"));
+        Press("Reset");
+        Assert.True(!drink.GetComponent<Animator>().GetBool("Activated") && Interactable(drink));
+        Assert.False(hands.IsDead);
+    }
 }
