@@ -14,6 +14,7 @@ public abstract class GameTest
         PlayerPrefs.DeleteAll();
         Runtime.ResetGravity(false);
         Runtime.IsEnding = false;
+        Player.IsReplayActive = false;
         Scenes.AddPrefabs();
     }
 

@@ -190,8 +190,10 @@ public class LevelHandlerTests : GameTest
         Assert.Equal(1f, thanks.color.a, 3);
         Assert.Equal(1f, prompt.color.a, 3);
 
+        Host.JoystickNames = new[] { "" };
         Application.LoadLevel("Credits");
         Frames(3);
+        Assert.Equal("Press enter for Main Menu", GameObject.Find("MenuText").GetComponent<Text>().text);
         Press("Submit");
         Assert.Equal(1f, GameObject.Find("Thanks").GetComponent<Text>().color.a);
         Assert.Equal(0f, credits.front.transform.position.x);
