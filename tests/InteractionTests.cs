@@ -19,15 +19,6 @@ public class InteractionTests : GameTest
 
     private static bool Interactable(Component component) { return component.gameObject.layer == LayerMask.NameToLayer("Triggers"); }
 
-    private static T Trigger<T>(string name, float x) where T : Component
-    {
-        GameObject gameObject = Scenes.Block(name, x, -188f, 40f, 24f);
-        gameObject.GetComponent<BoxCollider2D>().isTrigger = true;
-        gameObject.layer = LayerMask.NameToLayer("Triggers");
-        gameObject.AddComponent<Animator>();
-        return gameObject.AddComponent<T>();
-    }
-
     private static void WalkTo(Player player, float x)
     {
         string button = x > player.transform.position.x ? "Right" : "Left";
@@ -177,7 +168,7 @@ public class InteractionTests : GameTest
         DuckBlock duck = null;
         Player player = LoadLevel("Duck", p =>
         {
-            duck = Trigger<DuckBlock>("Duck", 150f);
+            duck = Trigger("Duck", 150f).AddComponent<DuckBlock>();
             level = new GameObject("Level", typeof(LevelDuck)).GetComponent<LevelDuck>();
             level.player = p;
             level.skeletonMan1 = Scenes.Interactable<SkeletonMan>("SkeletonMan", 300f, null);
@@ -207,7 +198,7 @@ public class InteractionTests : GameTest
         {
             level = new GameObject("Level", typeof(Level731)).GetComponent<Level731>();
             level.player = p;
-            level.deadHandsBlock = Trigger<DeadHandsBlock>("DeadHands", 150f);
+            level.deadHandsBlock = Trigger("DeadHands", 150f).AddComponent<DeadHandsBlock>();
             level.deadHandsBlock.killOnPumpActivation = true;
             level.pump1 = Scenes.Interactable<Pump>("Pump", -100f, null);
             level.pump1.ActiveOnStart = true;
@@ -215,7 +206,7 @@ public class InteractionTests : GameTest
             level.skeletonMan1 = Scenes.Interactable<SkeletonMan>("SkeletonMan1", 300f, null);
             level.skeletonMan2 = Scenes.Interactable<SkeletonMan>("SkeletonMan2", 400f, null);
             level.hintSign1 = Scenes.Interactable<HintSign>("Sign", 500f, null);
-            level.gravityReversal1 = Trigger<GravityReversal>("GravityReversal", -400f);
+            level.gravityReversal1 = Trigger("GravityReversal", -400f).AddComponent<GravityReversal>();
             level.gravityReversal1.gameObject.AddComponent<SpriteRenderer>();
         });
         Frames(60);
@@ -237,26 +228,16 @@ public class InteractionTests : GameTest
         Press("Jump");
         Frames(10);
         Press("Reset");
-        Assert.False(level.exitBlock.gameObject.activeSelf);
+        Assert.True(!level.exitBlock.gameObject.activeSelf && Shown(level.gravityReversal1));
     }
 
     [Fact]
     public void BossLevelEndsWithTheClosingWordsAndTheExplosion()
     {
-        BossLevel boss = null;
-        Player player = LoadLevel("Boss", p =>
-        {
-            boss = new GameObject("Level", typeof(BossLevel)).GetComponent<BossLevel>();
-            boss.player = p;
-            boss.mainCamera = GameObject.Find("Main Camera").GetComponent<MainCamera>();
-            boss.endingPump = Scenes.Interactable<Pump>("Pump", 30f, null);
-            boss.credits = Scenes.Block("Credits", 900f, 0f, 10f, 10f).AddComponent<ExitBlock>();
-            boss.credits.gameObject.AddComponent<SpriteRenderer>();
-            boss.boss = Scenes.Interactable<SkeletonMan>("Boss", 900f, null);
-            boss.explosion = new GameObject("Explosion", typeof(SpriteRenderer)).GetComponent<SpriteRenderer>();
-            boss.explosion.color = new Color(1f, 1f, 1f, 0f);
-            boss.explosionCircle = new GameObject("Circle");
-        });
+        foreach (string track in new[] { "Phantom from Space", "Neo Western", "Universal" })
+            Host.AddResource("Music/" + track, new AudioClip { length = 100f });
+        BossLevel boss = LoadBossLevel();
+        Player player = boss.player;
         Assert.Equal("Life is running away from you.", Dialogue);
         Frames(60);
         for (int page = 0; page < 2; page++)
@@ -283,6 +264,8 @@ public class InteractionTests : GameTest
         Assert.True(GameObject.Find("Boss Effect").GetComponent<ParticleSystem>().particleCount > 100);
         Frames(300);
         Assert.Equal(player.transform.position, boss.credits.transform.position);
+        Press("Interact");
+        Assert.True(boss.endingPump.IsActive);
     }
 
     [Fact]
@@ -292,8 +275,8 @@ public class InteractionTests : GameTest
         DeadHandsBlock hands = null;
         Player player = LoadLevel("Level", p =>
         {
-            drink = Trigger<ExtraJump>("Alcohol", 100f);
-            hands = Trigger<DeadHandsBlock>("DeadHands", -300f);
+            drink = Trigger("Alcohol", 100f).AddComponent<ExtraJump>();
+            hands = Trigger("DeadHands", -300f).AddComponent<DeadHandsBlock>();
             Scenes.Block("GreenCream", -300f, -188f, 10f, 10f).GetComponent<BoxCollider2D>().isTrigger = true;
         });
         Frames(60);

@@ -6,13 +6,6 @@ using Xunit;
 /// <summary>Deaths that reset the level, exits, the main menu and the credits.</summary>
 public class LevelHandlerTests : GameTest
 {
-    private static GameObject Hazard(string name, float x, float y)
-    {
-        GameObject hazard = Scenes.Block(name, x, y, 40f, 24f);
-        hazard.GetComponent<BoxCollider2D>().isTrigger = true;
-        return hazard;
-    }
-
     private static int Deaths { get { return GameStats.Instance.GetDeaths()[0]; } }
 
     [Fact]
@@ -24,13 +17,9 @@ public class LevelHandlerTests : GameTest
         LevelRockabilly level = null;
         Player player = LoadLevel("Level", p =>
         {
-            Hazard("Spikes", 200f, -188f);
-            GameObject handsObject = Hazard("DeadHands", -400f, -188f);
-            handsObject.AddComponent<Animator>();
-            hands = handsObject.AddComponent<DeadHandsBlock>();
-            GameObject drinkObject = Hazard("Alcohol", -300f, -188f);
-            drinkObject.AddComponent<Animator>();
-            drink = drinkObject.AddComponent<ExtraJump>();
+            Trigger("Spikes", 200f);
+            hands = Trigger("DeadHands", -400f).AddComponent<DeadHandsBlock>();
+            drink = Trigger("Alcohol", -300f).AddComponent<ExtraJump>();
             pump = Scenes.Interactable<Pump>("Pump", -200f, null);
             level = new GameObject("Level", typeof(LevelRockabilly)).GetComponent<LevelRockabilly>();
             level.player = p;
@@ -61,9 +50,9 @@ public class LevelHandlerTests : GameTest
     {
         LoadLevel("Level", p =>
         {
-            Hazard("Spikes", 0f, -188f);
-            Hazard("GreenCream", 0f, -188f);
-            Hazard("Duck", 0f, -188f);
+            Trigger("Spikes", 0f);
+            Trigger("GreenCream", 0f);
+            Trigger("Duck", 0f);
         });
         for (int i = 0; i < 120 && Deaths == 0; i++)
             Host.Step();
@@ -94,10 +83,8 @@ public class LevelHandlerTests : GameTest
         DeadHandsBlock hands = null;
         Player player = LoadLevel("Level", p =>
         {
-            Hazard("StopBlock", 120f, -188f).AddComponent<StopExitBlock>();
-            GameObject handsObject = Hazard("DeadHands", -400f, -188f);
-            handsObject.AddComponent<Animator>();
-            hands = handsObject.AddComponent<DeadHandsBlock>();
+            Trigger("StopBlock", 120f).AddComponent<StopExitBlock>();
+            hands = Trigger("DeadHands", -400f).AddComponent<DeadHandsBlock>();
         });
         Frames(60);
         hands.Death();
@@ -111,19 +98,19 @@ public class LevelHandlerTests : GameTest
     [Fact]
     public void ExitLoadsTheNextLevelBySceneSpellingAndSavesItButNotTheEndOfTheDemo()
     {
-        LoadLevel("Beginning", p => Hazard("ExitBlock", 0f, -20f).AddComponent<ExitBlock>().NextLevelName = "firstblood");
+        LoadLevel("Beginning", p => Trigger("ExitBlock", 0f, -20f).AddComponent<ExitBlock>().NextLevelName = "firstblood");
         Frames(1);
         Assert.Equal("FirstBlood", Application.loadedLevelName);
         Assert.Equal("FirstBlood", PlayerPrefs.GetString("CurrentLevel", "null"));
 
-        LoadLevel("Holocaust", p => Hazard("ExitBlock", 0f, -20f).AddComponent<ExitBlock>().NextLevelName = "EndofDemo");
+        LoadLevel("Holocaust", p => Trigger("ExitBlock", 0f, -20f).AddComponent<ExitBlock>().NextLevelName = "EndofDemo");
         Frames(1);
         Assert.Equal("EndofDemo", Application.loadedLevelName);
         Assert.Equal("FirstBlood", PlayerPrefs.GetString("CurrentLevel", "null"));
 
         StringWriter errors = new StringWriter();
         System.Console.SetError(errors);
-        LoadLevel("Bar", p => Hazard("ExitBlock", 0f, -20f).AddComponent<ExitBlock>());
+        LoadLevel("Bar", p => Trigger("ExitBlock", 0f, -20f).AddComponent<ExitBlock>());
         System.Console.SetError(new StreamWriter(System.Console.OpenStandardError()) { AutoFlush = true });
         Assert.Contains("Could not fetch scene name", errors.ToString());
     }

@@ -128,19 +128,8 @@ public class MovementTests : GameTest
     [Fact]
     public void BossLevelCameraScrollsThroughTheCheckpointsAndWaitsAgainAfterADeath()
     {
-        BossLevel boss = null;
-        Player player = LoadLevel("Boss", p =>
-        {
-            boss = new GameObject("Level", typeof(BossLevel)).GetComponent<BossLevel>();
-            boss.player = p;
-            boss.mainCamera = GameObject.Find("Main Camera").GetComponent<MainCamera>();
-            boss.endingPump = Scenes.Interactable<Pump>("Pump", -500f, null);
-            boss.credits = Scenes.Block("Credits", 900f, 0f, 10f, 10f).AddComponent<ExitBlock>();
-            boss.credits.gameObject.AddComponent<SpriteRenderer>();
-            boss.boss = Scenes.Interactable<SkeletonMan>("Boss", 900f, null);
-            boss.boss.SequenceOrder = -1;
-            Scenes.Interactable<SkeletonMan>("SkeletonMan", 100f, null);
-        });
+        BossLevel boss = LoadBossLevel();
+        Player player = boss.player;
         CameraController2D camera = boss.mainCamera.GetComponent<CameraController2D>();
         Frames(60);
         Assert.False(camera.IsScrolling);

@@ -8,7 +8,8 @@ public class StatsTests : GameTest
     [Fact]
     public void StatsAreSavedAndShownOnTheDeathCounter()
     {
-        PlayerPrefs.SetInt("Deaths", 6);
+        PlayerPrefs.SetInt("Deaths", 5);
+        GameStats.Instance.AddDeath();
         Player player = LoadLevel("Level", p => { });
         Text[] texts = GameObject.Find("DeathImage").GetComponentsInChildren<Text>();
         texts[1].color = new Color(1f, 0f, 0f, 1f);
