@@ -143,9 +143,12 @@ public class LevelHandlerTests : GameTest
         Application.LoadLevel("MainMenu");
         Frames(1);
         Assert.NotNull(GameObject.Find("Continue Button"));
-        Object.FindObjectsOfType<Menu>()[0].Continue();
+        Menu menu = Object.FindObjectsOfType<Menu>()[0];
+        menu.Continue();
+        menu.Exit();
         Frames(1);
         Assert.Equal("Bar", Application.loadedLevelName);
+        Assert.True(Host.HasQuit);
     }
 
     [Fact]
