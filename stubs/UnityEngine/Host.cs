@@ -57,6 +57,7 @@ namespace UnityEngine
             Time.realtimeSinceStartup += deltaTime;
             float frameDelta = deltaTime * Time.timeScale;
             Time.time += frameDelta;
+            Time.deltaTime = frameDelta;
             Input.NextFrame();
             RunStarts();
 
