@@ -46,15 +46,14 @@ public class CharacterController2D : MonoBehaviour
     public void move(Vector3 deltaMovement)
     {
         Vector3 startingPosition = transform.position;
-        float down = Runtime.IsGravityReversed ? 1f : -1f;
 
         transform.position += new Vector3(Cast(0, deltaMovement.x), 0f, 0f);
         transform.position += new Vector3(0f, Cast(1, deltaMovement.y), 0f);
 
         // Grounded when not moving away from gravity with a surface right under, so a stopped
         // fall and a move by zero on the ground both count.
-        isGrounded = deltaMovement.y * down >= 0f && Cast(1, down * SKIN_WIDTH) * down < SKIN_WIDTH;
-        if (deltaMovement.y * down > 0f)
+        isGrounded = deltaMovement.y * Down >= 0f && IsSurfaceBelow();
+        if (deltaMovement.y * Down > 0f)
         {
             m_isDroppingThrough = false;
         }
@@ -71,17 +70,26 @@ public class CharacterController2D : MonoBehaviour
     /// <returns>true if the character drops, false if nothing under it can be dropped through</returns>
     public bool DropFromPlatform()
     {
-        float down = Runtime.IsGravityReversed ? 1f : -1f;
-
         // With one-way platforms left out, a grounded character that could now fall stood on one.
         m_isDroppingThrough = true;
-        m_isDroppingThrough = isGrounded && Cast(1, down * SKIN_WIDTH) * down >= SKIN_WIDTH;
+        m_isDroppingThrough = isGrounded && !IsSurfaceBelow();
         return m_isDroppingThrough;
     }
 
     #endregion
 
     #region Private Utilities
+
+    // The sign of the gravity direction on the y axis.
+    private float Down
+    {
+        get { return Runtime.IsGravityReversed ? 1f : -1f; }
+    }
+
+    private bool IsSurfaceBelow()
+    {
+        return Cast(1, Down * SKIN_WIDTH) * Down < SKIN_WIDTH;
+    }
 
     /// <summary>
     /// How much of a step along one axis (0 for x, 1 for y) the character can take before a solid
@@ -91,7 +99,6 @@ public class CharacterController2D : MonoBehaviour
     {
         Bounds bounds = m_collider.bounds;
         int otherAxis = 1 - axis;
-        float down = Runtime.IsGravityReversed ? 1f : -1f;
 
         foreach (BoxCollider2D solid in FindObjectsOfType<BoxCollider2D>())
         {
@@ -99,7 +106,7 @@ public class CharacterController2D : MonoBehaviour
             bool isOneWay = solid.gameObject.layer == m_oneWayPlatformLayer;
             if (solid == m_collider || solid.isTrigger || !solid.enabled
                 || Physics2D.GetIgnoreLayerCollision(gameObject.layer, solid.gameObject.layer)
-                || (isOneWay && (m_isDroppingThrough || axis == 0 || step * down <= 0f))
+                || (isOneWay && (m_isDroppingThrough || axis == 0 || step * Down <= 0f))
                 || solidBounds.max[otherAxis] <= bounds.min[otherAxis] || solidBounds.min[otherAxis] >= bounds.max[otherAxis])
             {
                 continue;
