@@ -92,7 +92,7 @@ namespace UnityEngine
     /// <summary>A clip plays for its length in real time; a looping one plays on.</summary>
     public class AudioSource : Behaviour
     {
-        private static readonly List<AudioSource> s_oneShots = new List<AudioSource>();
+        internal static readonly List<AudioSource> s_oneShots = new List<AudioSource>();
         private bool m_played;
         private float m_startTime;
 

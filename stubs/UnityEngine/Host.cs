@@ -83,6 +83,7 @@ namespace UnityEngine
         {
             GameObject.s_all.ToList().ForEach(g => g.DestroyHierarchy());
             Coroutine.s_running.Clear();
+            AudioSource.s_oneShots.Clear();
             s_resources.Clear();
             s_scenes.Clear();
             s_sceneNames.Clear();
