@@ -99,6 +99,7 @@ public class AudioHandler : MonoBehaviour
             m_musicSource.clip = GetMusicClip("MainMenu");
             m_musicSource.volume = MusicVolume;
             m_musicSource.loop = true;
+            m_musicSource.Play();
             m_startLoopNewMusic = true;
         }
         else if(Application.loadedLevelName == "Bar")

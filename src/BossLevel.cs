@@ -107,8 +107,8 @@ public class BossLevel : LevelScript
         if (endingPump.IsActive && !m_isEnding)
         {
             boss.GetComponent<SpriteRenderer>().color = new Color(0f, 1f, 0f, 1f);
-            AudioHandler.Instance.MusicVolume = 0;
-            AudioHandler.Instance.UpdateMusicVolume();
+            // Only the playing music is silenced; the volume setting stays for later tracks.
+            AudioHandler.Instance.GetComponent<AudioSource>().volume = 0;
             m_isEnding = true;
             endingPump.enabled = false;
             player.DeactivatePlayerInput();

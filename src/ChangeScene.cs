@@ -43,7 +43,8 @@ public class ChangeScene : MonoBehaviour
             string sceneName = GetSceneNameFromObject( m_targetScene );
             if ( string.IsNullOrEmpty( sceneName ) ) 
             {
-                Debug.LogError( "Could not fetch scene name from Target Scene. Target Scene = " + m_targetScene.ToString() );
+                Debug.LogError( "Could not fetch scene name from Target Scene. Target Scene = " + m_targetScene );
+                return;
             }
             // This fires on every Player trigger entry. Loading is additive, so the current scene
             // stays loaded.

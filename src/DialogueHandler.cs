@@ -104,7 +104,7 @@ public class DialogueHandler : MonoBehaviour {
             SetDialogueText();
             SetDialoguePortrait();
         }
-        else {
+        else if (IsLastPage) {
             CloseDialogue();
         }
     }

@@ -29,18 +29,12 @@ public class LevelCredits : LevelScript
         }
 
         updateSpeed();
+        // The fade, slide and credit fade-in run once, one after another.
+        StartCoroutine(fadeWhite());
     }
 
-    /// <summary>
-    /// Until the animation is finished or skipped, a new fadeWhite chain starts every frame.
-    /// </summary>
     protected override void Update()
     {
-        if (!m_cancelAnimation)
-        {
-            StartCoroutine(fadeWhite());
-        }
-
         HandlePreInput();
     }
 

@@ -31,5 +31,6 @@ public class MainCamera : MonoBehaviour
     public void Restore()
     {
         transform.position = new Vector3(0f, 0f, -10f);
+        ShakeOffset = new Vector3(0f, 0f, 0f);
     }
 }

@@ -12,7 +12,7 @@ public class RepeatingTiles : MonoBehaviour {
 	void Start () {
 		// The texture repeats in proportion to scale: a scale of 100 with ScaleX 0.03 tiles it 3
 		// times.
-		transform.GetComponent<Renderer>().sharedMaterial.mainTextureScale = new Vector2 (transform.localScale.x * ScaleX, transform.localScale.y * ScaleY);
+		transform.GetComponent<Renderer>().material.mainTextureScale = new Vector2 (transform.localScale.x * ScaleX, transform.localScale.y * ScaleY);
 
 		transform.GetComponent<Renderer>().sortingLayerName = SortingLayer;
 		transform.GetComponent<Renderer>().sortingOrder = SortingOrder;
@@ -27,8 +27,8 @@ public class RepeatingTiles : MonoBehaviour {
 		transform.GetComponent<Renderer>().sortingLayerName = SortingLayer;
 		transform.GetComponent<Renderer>().sortingOrder = SortingOrder;
 
-		// This sets the shared material, so every object using it gets the last tiling written,
-		// also while editing.
+		// While editing, this sets the shared material, so every object using it shows the last
+		// tiling written; in play it is the object's own copy from Start.
 		transform.GetComponent<Renderer>().sharedMaterial.mainTextureScale = new Vector2 (transform.localScale.x * ScaleX, transform.localScale.y * ScaleY);
 	}
 }

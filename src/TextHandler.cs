@@ -23,6 +23,11 @@ public class TextHandler : MonoBehaviour {
 	private static Font font = null;
 
 	/// <summary>
+	/// The level change title's running fade, stopped when the title is paused or unpaused
+	/// </summary>
+	private Coroutine m_fadeCoroutine = null;
+
+	/// <summary>
 	/// Instance getter, returns singleton instance of script
 	/// </summary>
 	/// <returns>
@@ -109,7 +114,7 @@ public class TextHandler : MonoBehaviour {
 		// Canvas objects belong to each scene, so the reference is looked up again after every
 		// load.
 		canvas = GameObject.Find ("Canvas");
-		StartCoroutine( FadeInText() );
+		m_fadeCoroutine = StartCoroutine( FadeInText() );
 	}
 
 	/// <summary>
@@ -152,7 +157,7 @@ public class TextHandler : MonoBehaviour {
 			yield return new WaitForSeconds( 1.0f );
 
 			// Start the fade out
-			StartCoroutine( FadeOutText() );
+			m_fadeCoroutine = StartCoroutine( FadeOutText() );
 		}
 	}
 
@@ -174,9 +179,10 @@ public class TextHandler : MonoBehaviour {
 		Image bgImg = titleBg.GetComponent<Image> ();
 		bgImg.color = new Color (bgImg.color.r, bgImg.color.g, bgImg.color.b, ( show ? 0.5f : 0.0f));
 
-		// This stops any fade or timed-text clear still running, so the alpha set here stays as it
-		// is.
-		StopAllCoroutines();
+		// This stops the title's fade if it is still running, so the alpha set here stays as it is;
+		// timed texts are still cleared.
+		if( m_fadeCoroutine != null )
+			StopCoroutine( m_fadeCoroutine );
 	}
 
 	/// <summary>

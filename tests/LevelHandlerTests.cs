@@ -175,8 +175,8 @@ public class LevelHandlerTests : GameTest
         Assert.Equal(0f, thanks.color.a);
         Frames(70);
         Assert.Equal(0f, credits.white.color.a);
-        Assert.True(credits.front.transform.position.x > -200f);
-        Frames(300);
+        Assert.InRange(credits.front.transform.position.x, -199.9f, -198f);
+        Frames(6600);
         Assert.Equal(1f, thanks.color.a, 3);
         Assert.Equal(1f, prompt.color.a, 3);
 

@@ -149,10 +149,13 @@ public class ScriptTests : GameTest
         tiles.transform.localScale = new Vector3(100f, 50f, 1f);
         RepeatingTiles repeating = tiles.AddComponent<RepeatingTiles>();
         repeating.SortingLayer = "Background";
+        GameObject other = new GameObject("Other Tiles", typeof(SpriteRenderer), typeof(RepeatingTiles));
+        other.GetComponent<Renderer>().sharedMaterial = tiles.GetComponent<Renderer>().sharedMaterial;
         Frames(1);
         Renderer renderer = tiles.GetComponent<Renderer>();
         Assert.Equal(3f, renderer.sharedMaterial.mainTextureScale.x, 3);
         Assert.Equal(1.5f, renderer.sharedMaterial.mainTextureScale.y, 3);
+        Assert.Equal(0.03f, other.GetComponent<Renderer>().sharedMaterial.mainTextureScale.x, 3);
         Assert.Equal("Background", renderer.sortingLayerName);
     }
 

@@ -171,6 +171,19 @@ namespace UnityEngine
     public class Renderer : Behaviour
     {
         public Material sharedMaterial = new Material();
+
+        /// <summary>As in Unity, the first read gives the renderer its own copy of the shared material.</summary>
+        public Material material
+        {
+            get
+            {
+                if (!m_ownsMaterial)
+                    sharedMaterial = new Material { mainTextureScale = sharedMaterial.mainTextureScale };
+                m_ownsMaterial = true;
+                return sharedMaterial;
+            }
+        }
+        private bool m_ownsMaterial;
         public string sortingLayerName;
         public int sortingOrder;
     }

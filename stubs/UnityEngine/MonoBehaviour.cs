@@ -24,6 +24,11 @@ namespace UnityEngine
             Coroutine.s_running.RemoveAll(c => c.m_owner == this && c.m_root == routine);
         }
 
+        public void StopCoroutine(Coroutine routine)
+        {
+            Coroutine.s_running.Remove(routine);
+        }
+
         public void StopAllCoroutines()
         {
             Coroutine.s_running.RemoveAll(c => c.m_owner == this);
