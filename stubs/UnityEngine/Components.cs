@@ -170,6 +170,7 @@ namespace UnityEngine
 
     public class Renderer : Behaviour
     {
+        private bool m_ownsMaterial;
         public Material sharedMaterial = new Material();
 
         /// <summary>As in Unity, the first read gives the renderer its own copy of the shared material.</summary>
@@ -178,12 +179,13 @@ namespace UnityEngine
             get
             {
                 if (!m_ownsMaterial)
+                {
                     sharedMaterial = new Material { mainTextureScale = sharedMaterial.mainTextureScale };
-                m_ownsMaterial = true;
+                    m_ownsMaterial = true;
+                }
                 return sharedMaterial;
             }
         }
-        private bool m_ownsMaterial;
         public string sortingLayerName;
         public int sortingOrder;
     }
