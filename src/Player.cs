@@ -290,11 +290,11 @@ public class Player : Character
 				}
 				jumpTime	+= Time.deltaTime;
 
-				if( jumpTime > 0.0f && jumpTime <= 0.25f )
+				if( jumpTime > 0.0f && jumpTime <= MaxJumpTime )
 				{
-					// Launch speed falls off linearly over 0.25 s of holding: at 0.1 s it is 60%
-					// of JumpLaunchVelocity, and after 0.25 s it stops being set.
-					jumpVel = JumpLaunchVelocity * ( 1.0f - Mathf.Pow( jumpTime / 0.25f, 1.0f ) );
+					// Launch speed falls off linearly over MaxJumpTime (0.25 s) of holding: at 0.1 s
+					// it is 60% of JumpLaunchVelocity, and after MaxJumpTime it stops being set.
+					jumpVel = JumpLaunchVelocity * ( 1.0f - Mathf.Pow( jumpTime / MaxJumpTime, JumpControlPower ) );
 					// Shocked stays at zero or above for a short time after the hands, and jumps
 					// in that window get 75% of the speed.
 					if(m_animator.GetFloat("Shocked") >= 0){
