@@ -367,7 +367,7 @@ public class Player : Character
 		Vector3 screenPosition 	= m_camera.WorldToScreenPoint( this.transform.position );
 		// This is 0 at the bottom of the view and 1 at the top; only the edge the player falls
 		// toward, per gravity direction, counts as out.
-		float yOffset 		= (float)screenPosition.y / m_camera.pixelHeight;
+		float yOffset 		= screenPosition.y / m_camera.pixelHeight;
 		
 		if( yOffset < 0 && !Runtime.IsGravityReversed)
 		{
