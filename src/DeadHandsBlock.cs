@@ -36,8 +36,8 @@ public class DeadHandsBlock : Block
     public void Death() 
     {
         IsDead = true;
-        // Death and ResetBlock must switch between the same pair of layers, 9 and 14.
-        this.gameObject.layer = 9;
+        // Death and ResetBlock must switch between the same pair of layers, NonCollide and Triggers.
+        this.gameObject.layer = LayerMask.NameToLayer("NonCollide");
         m_animator.SetBool( "Dead", true );
     }
 
@@ -46,7 +46,7 @@ public class DeadHandsBlock : Block
         // m_animator comes from Block.Start, so this fails before Start has run.
         m_animator.SetBool("Dead", false);
         IsDead = false;
-        this.gameObject.layer = 14;
+        this.gameObject.layer = LayerMask.NameToLayer("Triggers");
         base.ResetBlock();
     }
     #endregion
