@@ -34,7 +34,7 @@ public class InteractableObject : MonoBehaviour
     public virtual void Interact(Player player)
     {
         // The handler clears the list it is given when it closes, so it gets a copy.
-        var portraits = Enumerable.ToList(Enumerable.Repeat(Portrait, DialogueTexts.Count));
+        var portraits = Enumerable.Repeat(Portrait, DialogueTexts.Count).ToList();
         DialogueHandler.GetInstance().CreateDialogue(DialogueTexts.ToList(), portraits);
         player.GetController().Velocity = new Vector3(0f, 0f, 0f);
     }

@@ -111,7 +111,7 @@ public class Level731 : LevelScript
 
     private void Dialogue(List<string> dialogText)
     {
-        var portraits = Enumerable.ToList(Enumerable.Repeat("SkeletonMan", dialogText.Count));
+        var portraits = Enumerable.Repeat("SkeletonMan", dialogText.Count).ToList();
         DialogueHandler.GetInstance().CreateDialogue(dialogText.ToList(), portraits, DialogueClosed);
         player.GetController().Velocity = new Vector3(0f, 0f, 0f);
     }

@@ -117,7 +117,7 @@ public class LevelBeginning : LevelScript
 
     private void Dialogue(List<string> dialogText, string image)
     {
-        var portraits = Enumerable.ToList(Enumerable.Repeat(image, dialogText.Count));
+        var portraits = Enumerable.Repeat(image, dialogText.Count).ToList();
         DialogueHandler.GetInstance().CreateDialogue(dialogText.ToList(), portraits, DialogueClosed);
         player.GetController().Velocity = new Vector3(0f, 0f, 0f);
     }
