@@ -12,18 +12,18 @@ public class ChangeScene : MonoBehaviour
 
     /// <summary>
     /// For example, the text "Level1 (UnityEngine.SceneAsset)" gives "Level1". Returns empty when
-    /// the field is null or is not a scene asset.
+    /// the object is null or is not a scene asset.
     /// </summary>
     private string GetSceneNameFromObject( Object sceneObject ) 
     {
-        if ( m_targetScene == null ) 
+        if ( sceneObject == null ) 
         {
             return string.Empty;
         }
 
         const string SceneAssetMarker = " (UnityEngine.SceneAsset)";
 
-        string fullName = m_targetScene.ToString();
+        string fullName = sceneObject.ToString();
         if ( !fullName.Contains( SceneAssetMarker ) ) 
         {
             return string.Empty;
